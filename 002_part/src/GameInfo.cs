@@ -439,6 +439,11 @@ public class GameInfo : MonoBehaviour {
                         }
                         m_cScreenHandler.CloseMenu(UIMenuScreen.HUD);
                         m_cScreenHandler.ShowMenu(UIMenuScreen.GameOverScreen);
+                        // Hands the result to the results screen, which shows it, awards currency
+                        // and posts the time to the leaderboard.
+                        ScoreCalculator scoreCalculator = FindObjectOfType<ScoreCalculator>();
+                        scoreCalculator.ShowPlayerRankData(p.CurrentPosition + 1);
+                        scoreCalculator.ShowPlayerTimeData(p.TotalRaceTime);
                         gameTime.ToggleTime(false);
                         // Hands the human car to AI so it keeps driving behind the results screen.
                         m_HumanPlayer.vehicleAi.SwitchToAI();

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MultiplayerModePopup : MonoBehaviour {
 
-	public UIPopUpHandler m_cUIPopUpHandler;
+	public HUDPopUpHandler m_cUIPopUpHandler;
 
 	void OnEnable ()
 	{

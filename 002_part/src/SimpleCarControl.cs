@@ -12,7 +12,7 @@ public class SimpleCarControl : MonoBehaviour
 	[HideInInspector] public float steerMax = 45.0f;
 	private float motorMax = 15.0f;		//Maximum slip.
 	private float brakeMax = 2.7f;      //Maximum slip.
-	private float motorPerformancePeak = 16.0f;		//The speed at which you will have the most performance.
+	public float motorPerformancePeak = 16.0f;		//The speed at which you will have the most performance.
 	private float motorForceFactor = 2.0f;          //how fast acceleration is produced.
 	private float motorBalance = 1.0f;              //if 0, full front-wheel drive, if 1 full rear-wheel drive
 	private float brakeForceFactor = 4.0f;          // how fast brakes react.
