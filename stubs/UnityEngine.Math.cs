@@ -79,7 +79,7 @@ namespace UnityEngine
             {
                 float m12 = 2f * (y * z - w * x), m02 = 2f * (x * z + w * y), m22 = 1f - 2f * (x * x + y * y);
                 float m10 = 2f * (x * y + w * z), m11 = 1f - 2f * (x * x + z * z);
-                float ax = (float)Math.Asin(Mathf.Clamp(-m12, -1f, 1f));
+                float ax = (float)Math.Atan2(-m12, Math.Sqrt(m10 * m10 + m11 * m11));
                 return new Vector3(Wrap(ax * Mathf.Rad2Deg), Wrap((float)Math.Atan2(m02, m22) * Mathf.Rad2Deg),
                                    Wrap((float)Math.Atan2(m10, m11) * Mathf.Rad2Deg));
             }
