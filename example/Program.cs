@@ -14,7 +14,7 @@ static class Program
         Console.WriteLine("Race on " + Globals.eSelectedTrack + ", " + Globals.eGameMode + " mode, "
                           + Globals.GetStringForDifficultyEnum(Globals.eGameDifficulty) + ", " + scene.Cars.Count + " cars");
 
-        scene.Drive(4f);
+        scene.Drive(3.2f);
         Console.WriteLine("Countdown over, race started: " + scene.Game.IsRaceStarted);
         scene.Press("Accel", true);
 

@@ -43,6 +43,7 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
+        /// <summary>Scenes are not unloaded here (a load only renames the level), so every object is kept.</summary>
         public static void DontDestroyOnLoad(Object target) { }
 
         /// <summary>Copies a GameObject, or the object of a component, with its children and components.</summary>
@@ -554,7 +555,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in GameObject.world.ToList())
-                if (go.transform.parent == null) go.DestroyGameObject();
+                if (go && go.transform.parent == null) go.DestroyGameObject();
             GameObject.world.Clear();
             resources.Clear();
             PlayerPrefs.DeleteAll();
