@@ -44,8 +44,8 @@ public class GameEventHandler : MonoBehaviour {
     /// </summary>
     /// <param name="val"></param>
     public void ApplyAcceleration(float val){
-        // Raising an event with no subscriber throws here, so a listener such as GameInfo must
-        // have subscribed (in its OnEnable) before a UI control calls this.
+        // Raising an event with no subscriber throws here, so a listener such as CarControl must
+        // have subscribed (in its Awake) before a UI control calls this.
         OnAccelerate(val);
     }
     public void ApplyBrake(float val)
