@@ -218,29 +218,26 @@ public class RaceScene
     /// their bodies' velocity, and sends OnTriggerEnter to each checkpoint and pickup whose box a
     /// car's collider enters.
     /// </summary>
-    public void Drive(float seconds)
+    public void Drive(float seconds) { Host.Run(seconds, MoveCars); }
+
+    void MoveCars(float frame)
     {
-        const float frame = 1f / 30f;
-        for (float t = 0f; t < seconds - 1e-4f; t += frame)
+        foreach (Motion m in motions)
         {
-            foreach (Motion m in motions)
-            {
-                if (!m.car.gameObject.activeInHierarchy) continue;
-                SimpleCarControl control = m.car.GetComponent<SimpleCarControl>();
-                float target = control.motorInput * control.WheelColliderRL.performancePeak * m.pace;
-                float rate = control.brakeInput > 0 || control.handbrakeInput > 0 ? 3f : 1f;
-                m.speed += (target - m.speed) * Mathf.Min(1f, rate * frame);
-                m.path += m.speed * frame;
-                Vector3 direction = PointAt(m.path + 0.1f) - PointAt(m.path);
-                Vector3 lane = Heading(direction) * Vector3.right * m.lane;
-                m.car.transform.position = PointAt(m.path) + lane;
-                m.car.transform.rotation = Heading(direction);
-                m.car.rigidbody.velocity = direction.normalized * m.speed;
-                foreach (GameObject trigger in triggers)
-                    if (!Overlap(m.collider.transform, trigger.transform)) touching.Remove((m.collider, trigger));
-                    else if (touching.Add((m.collider, trigger))) Pass(m.car, trigger);
-            }
-            Host.Frame(frame);
+            if (!m.car.gameObject.activeInHierarchy) continue;
+            SimpleCarControl control = m.car.GetComponent<SimpleCarControl>();
+            float target = control.motorInput * control.WheelColliderRL.performancePeak * m.pace;
+            float rate = control.brakeInput > 0 || control.handbrakeInput > 0 ? 3f : 1f;
+            m.speed += (target - m.speed) * Mathf.Min(1f, rate * frame);
+            m.path += m.speed * frame;
+            Vector3 direction = PointAt(m.path + 0.1f) - PointAt(m.path);
+            Vector3 lane = Heading(direction) * Vector3.right * m.lane;
+            m.car.transform.position = PointAt(m.path) + lane;
+            m.car.transform.rotation = Heading(direction);
+            m.car.rigidbody.velocity = direction.normalized * m.speed;
+            foreach (GameObject trigger in triggers)
+                if (!Overlap(m.collider.transform, trigger.transform)) touching.Remove((m.collider, trigger));
+                else if (touching.Add((m.collider, trigger))) Pass(m.car, trigger);
         }
     }
 

@@ -523,10 +523,18 @@ namespace UnityEngine
             click = null;
         }
 
-        /// <summary>Frames of the given length until the game time has advanced by the given seconds.</summary>
-        public static void Run(float seconds, float frame = 1f / 30f)
+        /// <summary>
+        /// Frames of a thirtieth of a second until the game time has advanced by the given seconds;
+        /// the host's own work for a frame, if any, runs before each.
+        /// </summary>
+        public static void Run(float seconds, Action<float> beforeFrame = null)
         {
-            for (float t = 0f; t < seconds - 1e-4f; t += frame) Frame(frame);
+            const float frame = 1f / 30f;
+            for (float t = 0f; t < seconds - 1e-4f; t += frame)
+            {
+                if (beforeFrame != null) beforeFrame(frame);
+                Frame(frame);
+            }
         }
 
         static void Call(string message)
