@@ -152,6 +152,22 @@ public class RaceTests : GameTest
     }
 
     [Fact]
+    public void ARivalFinishingFirstLeavesTheNextFinisherSecond()
+    {
+        RaceScene scene = RaceScene.Build(EGameMode.Exclusive, EGameDifficulty.Hard);
+        scene.Drive(3.2f);
+        for (int lap = 0; lap < 3; lap++) Lap(scene, Rival(scene), 1, 2, 0);
+        for (int lap = 0; lap < 3; lap++)
+        {
+            scene.Drive(0.1f);
+            Lap(scene, scene.Player, 1, 2, 0);
+        }
+
+        Assert.Equal("2nd", scene.RankLabel.text);
+        Assert.Equal("2500", scene.CurrencyLabel.text);
+    }
+
+    [Fact]
     public void ScoreCalculatorAwardsByRankAndTime()
     {
         RaceScene scene = RaceScene.Build(EGameMode.Exclusive, EGameDifficulty.Hard);

@@ -287,13 +287,10 @@ public class GameInfo : MonoBehaviour {
         // Maps each sorted distance back to its car by exact float equality; two cars with equal
         // distance both take the same position and the last match overwrites iRank.
         for(int i = 0; i < vehicleAI.Length; i++) {
-            if(!vehicleAI[i].player.m_bRankDecided) {
-                
-                for(int t = 0; t < vehicleAI.Length; t++) {
-                    if(fCarDistances[i] == vehicleAI[t].m_fDistFromLastWp) {
-                        iRank[i] = t;
-                        vehicleAI[t].player.CurrentPosition = i;     
-                    }
+            for(int t = 0; t < vehicleAI.Length; t++) {
+                if(!vehicleAI[t].player.m_bRankDecided && fCarDistances[i] == vehicleAI[t].m_fDistFromLastWp) {
+                    iRank[i] = t;
+                    vehicleAI[t].player.CurrentPosition = i;     
                 }
             }
         }
