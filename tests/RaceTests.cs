@@ -117,12 +117,16 @@ public class RaceTests : GameTest
         scene.Drive(5f);
         Lap(scene, scene.Player, 1, 2, 0);
         scene.Drive(5f);
+        float[] left = scene.Cars.Select(car => car.vehicleAi.m_fDistFromLastWp).ToArray();
         Lap(scene, scene.Player, 1, 2, 0);
 
         Assert.True(scene.Player.RaceOver);
         Assert.False(scene.Screens.AllUIScreens[(int)UIMenuScreen.HUD].activeSelf);
         Assert.True(scene.Screens.AllUIScreens[(int)UIMenuScreen.GameOverScreen].activeSelf);
         Assert.All(scene.Cars.Skip(1), car => Assert.True(car.RaceOver && car.TotalRaceTime > scene.Player.TotalRaceTime));
+        // Each rival still racing is timed at its average speed over the distance it has left.
+        for (int i = 1; i < scene.Cars.Count; i++)
+            Assert.Equal(scene.Player.TotalRaceTime + left[i] / scene.Cars[i].AvgSpeed, scene.Cars[i].TotalRaceTime, 3);
         Assert.Equal(scene.Player.TotalRaceTime, GlobalStatsManager.fPlayerStatReplacable[1]);
         Assert.Equal(scene.Player.GetLapTime(0), GlobalStatsManager.fPlayerStatReplacable[0]);
         Assert.False(scene.Player.GetComponent<CarControl>().readUserInput);

@@ -351,11 +351,11 @@ public class GameInfo : MonoBehaviour {
     {
         for (int i = 0; i < allPlayers.Length; i++)
         {
-            // Skips the human; each unfinished AI gets the human's time plus the squared remaining
-            // distance over its squared average speed, e.g. 400 / (10*10) adds 4 seconds.
+            // Skips the human; each unfinished AI gets the human's time plus the root of the squared
+            // remaining distance over its squared average speed, e.g. sqrt(400 / (10*10)) adds 2 seconds.
             if (allPlayers[i].gameObject.tag == "Player") continue;
             if(!allPlayers[i].RaceOver && (Globals.eGameMode != EGameMode.Practice)) {
-                allPlayers[i].SetExplicitCompletionTime(m_HumanPlayer.TotalRaceTime + allPlayers[i].vehicleAi.GetSqrDistanceTillEndOfRace(allPlayers[i].CurrentLap, Globals.m_iTotalLaps) / (allPlayers[i].AvgSpeed * allPlayers[i].AvgSpeed));
+                allPlayers[i].SetExplicitCompletionTime(m_HumanPlayer.TotalRaceTime + Mathf.Sqrt(allPlayers[i].vehicleAi.GetSqrDistanceTillEndOfRace(allPlayers[i].CurrentLap, Globals.m_iTotalLaps) / (allPlayers[i].AvgSpeed * allPlayers[i].AvgSpeed)));
                 allPlayers[i].RaceOver = true;
                 allPlayers[i].vehicleAi.GameOver();
                 _PlayersListOnGameOver.Add(allPlayers[i]);
