@@ -108,7 +108,7 @@ public class ScoreCalculator : MonoBehaviour
 	public void ShowPlayerTimeData(float fplayerTime)
 	{
 		PlayerTimeLabel.text = GetTimeInMinutes(fplayerTime).ToString();
-		// Passes minutes, e.g. 150 seconds gives 2.5, which the track targets divide.
+		// Passes minutes, e.g. 150 seconds gives 2.5, which divides the track target.
 		TargetTimeImageFillAmmount = CalculateTimeScore(fplayerTime/60);
 	}
 	
@@ -166,8 +166,8 @@ public class ScoreCalculator : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Returns taken time over the track target for the current difficulty and adds currency from
-	/// that ratio.
+	/// Returns the track target for the current difficulty over the taken time and adds currency
+	/// from that ratio.
 	/// </summary>
 	float CalculateTimeScore(float fTimeTaken)
 	{
@@ -184,17 +184,17 @@ public class ScoreCalculator : MonoBehaviour
                 {
                     // The score is sent in seconds again by multiplying the minutes back by 60.
                     ultMobile.SubmitScoreToLeaderBoard(LeaderboardIDs.BuddhCircuitEasy.ToString(),fTimeTaken*60);
-                    fScore = (fTimeTaken / Globals.budh_easy);
+                    fScore = (Globals.budh_easy / fTimeTaken);
                 }
                 else if (Globals.eGameDifficulty == EGameDifficulty.Medium)
                 {
                     ultMobile.SubmitScoreToLeaderBoard(LeaderboardIDs.BuddhCircuitMedium.ToString(),fTimeTaken*60);
-                    fScore = (fTimeTaken / Globals.budh_medium);
+                    fScore = (Globals.budh_medium / fTimeTaken);
                 }
                 else if (Globals.eGameDifficulty == EGameDifficulty.Hard)
                 {
                     ultMobile.SubmitScoreToLeaderBoard(LeaderboardIDs.BuddhCircuitHard.ToString(),fTimeTaken*60);
-                    fScore = (fTimeTaken/Globals.budh_hard);
+                    fScore = (Globals.budh_hard/fTimeTaken);
                 }
 				break;
 
@@ -203,17 +203,17 @@ public class ScoreCalculator : MonoBehaviour
                 if (Globals.eGameDifficulty == EGameDifficulty.Easy)
                 {
                     ultMobile.SubmitScoreToLeaderBoard(LeaderboardIDs.BirdCircuitEasy.ToString(), fTimeTaken * 60);
-                    fScore = (fTimeTaken / Globals.bird_easy);
+                    fScore = (Globals.bird_easy / fTimeTaken);
                 }
                 else if (Globals.eGameDifficulty == EGameDifficulty.Medium)
                 {
                     ultMobile.SubmitScoreToLeaderBoard(LeaderboardIDs.BirdCircuitMedium.ToString(), fTimeTaken * 60);
-                    fScore = (fTimeTaken / Globals.bird_medium);
+                    fScore = (Globals.bird_medium / fTimeTaken);
                 }
                 else if (Globals.eGameDifficulty == EGameDifficulty.Hard)
                 {
                     ultMobile.SubmitScoreToLeaderBoard(LeaderboardIDs.BirdCircuithard.ToString(),fTimeTaken*60);
-                    fScore = (fTimeTaken / Globals.bird_hard);
+                    fScore = (Globals.bird_hard / fTimeTaken);
                 }
 
 				break;
@@ -223,17 +223,17 @@ public class ScoreCalculator : MonoBehaviour
                 if (Globals.eGameDifficulty == EGameDifficulty.Easy)
                 {
                     ultMobile.SubmitScoreToLeaderBoard(LeaderboardIDs.BeerMugCircuitEasy.ToString(),fTimeTaken*60);
-                    fScore = (fTimeTaken / Globals.beerMug_easy);
+                    fScore = (Globals.beerMug_easy / fTimeTaken);
                 }
                 else if (Globals.eGameDifficulty == EGameDifficulty.Medium)
                 {
                     ultMobile.SubmitScoreToLeaderBoard(LeaderboardIDs.BeerMugCircuitMedium.ToString(),fTimeTaken*60);
-                    fScore = (fTimeTaken / Globals.beerMug_medium);
+                    fScore = (Globals.beerMug_medium / fTimeTaken);
                 }
                 else if (Globals.eGameDifficulty == EGameDifficulty.Hard)
                 {
                     ultMobile.SubmitScoreToLeaderBoard(LeaderboardIDs.BeerMugCircuitHard.ToString(),fTimeTaken*60);
-                    fScore = (fTimeTaken / Globals.beerMug_hard);
+                    fScore = (Globals.beerMug_hard / fTimeTaken);
                 }
 
 				break;
@@ -244,24 +244,24 @@ public class ScoreCalculator : MonoBehaviour
                 if (Globals.eGameDifficulty == EGameDifficulty.Easy)
                 {
                     ultMobile.SubmitScoreToLeaderBoard(LeaderboardIDs.BeerBottleCircuitEasy.ToString(),fTimeTaken*60);
-                    fScore = (fTimeTaken / Globals.beerBottle_easy);
+                    fScore = (Globals.beerBottle_easy / fTimeTaken);
                 }
                 else if (Globals.eGameDifficulty == EGameDifficulty.Medium)
                 {
                     ultMobile.SubmitScoreToLeaderBoard(LeaderboardIDs.BeerBottleCircuitMedium.ToString(),fTimeTaken*60);
-                    fScore = (fTimeTaken / Globals.beerBottle_medium);
+                    fScore = (Globals.beerBottle_medium / fTimeTaken);
                 }
                 else if (Globals.eGameDifficulty == EGameDifficulty.Hard)
                 {
                     ultMobile.SubmitScoreToLeaderBoard(LeaderboardIDs.BeerBottleCircuitHard.ToString(),fTimeTaken*60);
-                    fScore = (fTimeTaken / Globals.beerBottle_hard);
+                    fScore = (Globals.beerBottle_hard / fTimeTaken);
                 }
                 break;
 		}
         ultMobile.Messages.Add(fTimeTaken + "\tposted");
 
         fResult = fScore;
-        // Ratio 1.2 at difficulty 2 adds 240; a slower time gives a larger award here.
+        // Ratio 1.2 at difficulty 2 adds 240; a faster time gives a larger award.
         fScore = fScore * 100 * (int)Globals.eGameDifficulty;
         Globals.CurrencyInHand += (int)(fScore);
 		// Saved immediately so the award survives if the game quits before another save.
