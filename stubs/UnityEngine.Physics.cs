@@ -149,7 +149,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        /// <summary>How many times the sound was started, as a listener would count them.</summary>
+        public int timesPlayed { get; private set; }
+        public void Play() { isPlaying = true; timesPlayed++; }
         public void Pause() { isPlaying = false; }
         public void Stop() { isPlaying = false; }
     }

@@ -84,6 +84,19 @@ public class RaceTests : GameTest
         Assert.True(scene.Game.IsRaceStarted);
         Assert.Equal("0 : 02", scene.Hud.TimeLabel.text);
         Assert.Equal(0f, scene.Hud.CountdownSprite.fillAmount);
+        // Two beeps, then one go, which the reset a step later does not sound again.
+        Assert.Equal(2, GameObject.Find("BeepOne").audio.timesPlayed);
+        Assert.Equal(1, GameObject.Find("BeepGo").audio.timesPlayed);
+    }
+
+    [Fact]
+    public void ACountdownWithoutABeepSourceStartsTheRaceSilently()
+    {
+        RaceScene scene = RaceScene.Build();
+        Object.Destroy(GameObject.Find("BeepGo").audio);
+        scene.Drive(3.2f);
+        Assert.True(scene.Game.IsRaceStarted);
+        Assert.Equal(0, GameObject.Find("BeepOne").audio.timesPlayed);
     }
 
     [Fact]

@@ -323,11 +323,11 @@ public class HUDHandler : MonoBehaviour
         AudioSource BeepGo = GameObject.Find("BeepGo").GetComponent<AudioSource>();
 		
 
-        // disableSound takes the SFX setting, and is forced true if either beep source is missing.
+        // disableSound takes the SFX setting, and is forced false if either beep source is missing.
         disableSound = Globals.bSFXFlag;
         if (BeepGo == null || BeepOne == null)
         {
-            disableSound = true;
+            disableSound = false;
         }
 
         while (true)
@@ -336,8 +336,8 @@ public class HUDHandler : MonoBehaviour
 
             CountdownSprite.fillAmount += 0.33f;
             // Three steps of 0.33 give 0.99, which the 0.99 threshold accepts despite float
-            // rounding.
-            if (CountdownSprite.fillAmount >= 0.99f)
+            // rounding; the fourth step, past 1, only resets.
+            if (CountdownSprite.fillAmount >= 0.99f && CountdownSprite.fillAmount < 1)
             {
                 if (disableSound)
                 {
@@ -350,7 +350,7 @@ public class HUDHandler : MonoBehaviour
                 }
                 m_Game.StartRace();
             }
-            else if (disableSound)
+            else if (disableSound && CountdownSprite.fillAmount < 0.99f)
             {
                 if (BeepOne.isPlaying)
 				{
