@@ -563,6 +563,7 @@ namespace UnityEngine
             Time.time = 0f;
             Time.deltaTime = 0f;
             Application.Reset();
+            Social.reportedScores.Clear();
             Screen.width = 800;
             Screen.height = 480;
             Input.acceleration = Vector3.zero;

@@ -139,8 +139,11 @@ namespace UnityEngine
 
     public static class Social
     {
+        /// <summary>The scores reported, which no platform receives.</summary>
+        public static readonly List<long> reportedScores = new List<long>();
+
         /// <summary>No user is signed in to a social platform, so every report fails.</summary>
-        public static void ReportScore(long score, string board, Action<bool> callback) { callback(false); }
+        public static void ReportScore(long score, string board, Action<bool> callback) { reportedScores.Add(score); callback(false); }
     }
 
     public class Texture : Object { }

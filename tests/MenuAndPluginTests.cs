@@ -123,8 +123,10 @@ public class MenuAndPluginTests : GameTest
 
         stats.UpdateStatValueReplacable(0, 25f);
         Assert.Equal(30f, PlayerPrefs.GetFloat("GameStat_LapTime"));
+        Application.platform = RuntimePlatform.Android;
         stats.UpdateStatValueReplacable(0, 40f);
         Assert.Equal(40f, PlayerPrefs.GetFloat("GameStat_LapTime"));
+        Assert.Equal(new long[] { 40 }, Social.reportedScores);
 
         stats.UpdateStatValueReplacable(1, 100f, 1);
         stats.UpdateStatValueReplacable(1, 100f, 3);

@@ -50,7 +50,7 @@ public class GlobalStatsManager : MonoBehaviour {
             PlayerPrefs.SetFloat ("GameStat_"+ System.Enum.GetName(typeof(EPlayerStatsReplacable), statIndex), value);
             if(Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer) {
                 // Report score
-                Social.ReportScore(12345, Globals.GLOBAL_LEADERBOARD_ID, success => { });
+                Social.ReportScore((long)value, Globals.GLOBAL_LEADERBOARD_ID, success => { });
             }
         }
         
