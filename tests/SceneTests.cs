@@ -58,11 +58,11 @@ public class SceneTests : GameTest
         Host.Frame(0.1f);
         Assert.Equal(0.0125f, car.WheelColliderFL.brakeInput, 4);
 
-        // In the air the wheel's spin brakes it too.
+        // In the air the wheel's spin brakes it too: 1000 rpm is 104.7 radians a second.
         car.transform.position = new Vector3(0, 10, 0);
         car.WheelColliderFL.getWheelCollider().rpm = 1000f;
         Host.Frame(0.1f);
-        Assert.Equal(0.0125f + 0.0609f, car.WheelColliderFL.brakeInput, 3);
+        Assert.Equal(0.0125f + 2.1932f, car.WheelColliderFL.brakeInput, 3);
     }
 
     [Fact]

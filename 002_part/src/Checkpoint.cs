@@ -46,6 +46,7 @@ public class Checkpoint : MonoBehaviour
 			return;
 		}
         //check if the player touched the checkpoint
+		if ( other.transform.parent == null ) return;
 		GameObject player = other.gameObject.transform.parent.gameObject;
 		// Tags are read from the collider's parent, so each car's colliders must sit directly
 		// under the tagged object.

@@ -80,7 +80,7 @@ public class HUDPopUpHandler : MonoBehaviour
             AllUIPopups[index].transform.localPosition = Vector2.Lerp(AllUIPopups[index].transform.localPosition, PopUpActivePosition.localPosition, (5 * Time.deltaTime));
 
             yield return new WaitForEndOfFrame();
-            if (AllUIPopups[index].transform.localPosition.x <= PopUpActivePosition.position.x)
+            if (AllUIPopups[index].transform.localPosition.x <= PopUpActivePosition.localPosition.x)
             {
                 StopCoroutine("ShowPopUpCoroutine");
             }

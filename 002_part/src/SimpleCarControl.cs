@@ -244,9 +244,9 @@ public class SimpleCarControl : MonoBehaviour
 		// check angular velocity of wheel for additional braking (used to prevent endless torque being applied when in the air)
 		if(!wheelOnGround)
 		{
-			float wheelRadsPerSec = (Wheel.getWheelCollider().rpm)*0.01745329f;
-			// Airborne braking grows with the square of wheel spin: rpm 1000 gives 17.45, squared
-			// about 304.6, times 0.0008 and divided by 4, which adds about 0.061.
+			float wheelRadsPerSec = (Wheel.getWheelCollider().rpm)*0.1047198f;
+			// Airborne braking grows with the square of wheel spin: rpm 1000 gives 104.7, squared
+			// about 10966, times 0.0008 and divided by 4, which adds about 2.19.
 			brakeSlip += wheelRadsPerSec*wheelRadsPerSec*0.00080f/brakeForceFactor;
 		}
 		Wheel.motorInput = specialMotorSlip;
