@@ -198,7 +198,7 @@ public class RaceTests : GameTest
         scene.Results.ShowPlayerTimeData(125.9f);
         Assert.Equal("2 : 05", scene.RaceTimeLabel.text);
         Assert.Equal(125.9f, scene.Leaderboard.Scores["BeerMugCircuitHard"].Single(), 3);
-        // 2.41 minutes, the target, over the 2.098 taken: 1.149 of 100 a difficulty point.
+        // The 2.41-minute target over the 2.098 minutes taken: 1.149 times 100 at difficulty 3.
         Assert.Equal(2500 + 344, Globals.CurrencyInHand);
         Assert.Equal(Globals.CurrencyInHand, PlayerPrefs.GetInt("CurrencyInHand"));
     }
