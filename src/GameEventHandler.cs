@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Description                   : This class is an interface that talks to the CarControlInput.cs
+/// Description                   : This class is an interface that talks to the CarControl.cs
 /// </summary>
 public class GameEventHandler : MonoBehaviour {
     /// <summary>
@@ -40,7 +40,7 @@ public class GameEventHandler : MonoBehaviour {
 
     /// <summary>
     /// Following are the public functions that are get subscribed to above events.
-    /// These functions talks to the input handler .i.e :CarControlInput for player's car.
+    /// These functions talks to the input handler .i.e :CarControl for player's car.
     /// </summary>
     /// <param name="val"></param>
     public void ApplyAcceleration(float val){

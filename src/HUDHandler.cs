@@ -38,7 +38,7 @@ public class HUDHandler : MonoBehaviour
     private GameInfo m_Game;
     public bool bConsumeNitro;
 	
-	private bool disableSound;
+	private bool playSound;
 	
 	private bool brakeApplied;
 
@@ -323,11 +323,11 @@ public class HUDHandler : MonoBehaviour
         AudioSource BeepGo = GameObject.Find("BeepGo").GetComponent<AudioSource>();
 		
 
-        // disableSound takes the SFX setting, and is forced false if either beep source is missing.
-        disableSound = Globals.bSFXFlag;
+        // playSound takes the SFX setting, and is forced false if either beep source is missing.
+        playSound = Globals.bSFXFlag;
         if (BeepGo == null || BeepOne == null)
         {
-            disableSound = false;
+            playSound = false;
         }
 
         while (true)
@@ -339,7 +339,7 @@ public class HUDHandler : MonoBehaviour
             // rounding; the fourth step, past 1, only resets.
             if (CountdownSprite.fillAmount >= 0.99f && CountdownSprite.fillAmount < 1)
             {
-                if (disableSound)
+                if (playSound)
                 {
                     if (BeepOne.isPlaying)
 					{
@@ -350,7 +350,7 @@ public class HUDHandler : MonoBehaviour
                 }
                 m_Game.StartRace();
             }
-            else if (disableSound && CountdownSprite.fillAmount < 0.99f)
+            else if (playSound && CountdownSprite.fillAmount < 0.99f)
             {
                 if (BeepOne.isPlaying)
 				{
@@ -364,7 +364,7 @@ public class HUDHandler : MonoBehaviour
             if (CountdownSprite.fillAmount >= 1)
             {
                 
-                if (disableSound)
+                if (playSound)
 				{
                     BeepGo.Stop();
 				}

@@ -20,16 +20,15 @@ public class WP8NativePreviewBackButton : WPNFeaturePreview {
 
 		float buttonWidth = 120;
 
-		// Despite its name, y is the left edge: width 120 on an 800-wide screen gives 656, top at
-		// 24.
-		float y = Screen.width - (buttonWidth * 1.2f);
-		float x = buttonWidth * 0.2f;
+		// Top right: width 120 on an 800-wide screen puts the left edge at 656 and the top at 24.
+		float x = Screen.width - (buttonWidth * 1.2f);
+		float y = buttonWidth * 0.2f;
 		
 		if(!Application.loadedLevelName.Equals(initalSceneName)) {
 			
 			Color defColorGUI = GUI.color;
 			GUI.color = Color.green;
-			if (GUI.Button(new Rect(y,x, buttonWidth , buttonWidth*0.4f), "Back")) {
+			if (GUI.Button(new Rect(x,y, buttonWidth , buttonWidth*0.4f), "Back")) {
 				Application.LoadLevel(initalSceneName);
 			}
 			GUI.color = defColorGUI;
