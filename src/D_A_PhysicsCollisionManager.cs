@@ -7,8 +7,7 @@ using UnityEngine;
 	//Help Taken from : http://forum.unity3d.com/threads/57111-Ignoring-collision-between-layers
 	
 	public static void IgnoreLayerCollision(int layer1 , int layer2, bool flag){
-		bool state = flag;
-		Physics.IgnoreLayerCollision(layer1 , layer2, state);
+		Physics.IgnoreLayerCollision(layer1 , layer2, flag);
 	}
 	
 }

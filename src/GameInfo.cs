@@ -160,7 +160,7 @@ public class GameInfo : MonoBehaviour {
             if (diff > 3) {
                 Globals.m_iTotalLaps = 0;
             } else {
-                Globals.m_iTotalLaps = (int)diff;
+                Globals.m_iTotalLaps = diff;
             }
         }
 	

@@ -78,14 +78,12 @@ public class GlobalStatsManager : MonoBehaviour {
     }
     public float GetStatValueOfReplacableStat(EPlayerStatsReplacable plyerStat)
     { 
-        float fResultValue = fPlayerStatReplacable[(int)plyerStat];
-		return fResultValue;
+        return fPlayerStatReplacable[(int)plyerStat];
     }
 
     public int GetStatValueOfIncrementalStat(EPlayerStatsIncremental plyerStat)
     {
-        int iResultValue = iPlayerStatIncremental[(int)plyerStat];
-        return iResultValue;
+        return iPlayerStatIncremental[(int)plyerStat];
     }
 
 }
