@@ -40,7 +40,7 @@ public enum Helmet {
 }
 
 /// <summary>
-/// Stats that a larger value replaces; GameInfo passes 0 for the lap time and 1 for the race time.
+/// Stats that a larger value replaces; the ordinal is the stat's index in GlobalStatsManager.
 /// </summary>
 public enum EPlayerStatsReplacable {
     LapTime,

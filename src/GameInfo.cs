@@ -100,10 +100,10 @@ public class GameInfo : MonoBehaviour {
                                                 }
                                                 break;
         }
-        // Fixed at six slots to match Globals.m_iTotalCars; more than six vehicleAI entries would
-        // overflow CalculateRanks.
-        iRank 			= new int[6];
-        fCarDistances 		= new float[6];                         
+        // Sized by Globals.m_iTotalCars; more vehicleAI entries than that would overflow
+        // CalculateRanks.
+        iRank 			= new int[Globals.m_iTotalCars];
+        fCarDistances 		= new float[Globals.m_iTotalCars];                         
         
 
         if (Globals.eGameMode != EGameMode.Practice)
@@ -164,8 +164,8 @@ public class GameInfo : MonoBehaviour {
             }
         }
 	
-        // Sized to six; a seventh non-null player would overflow this array.
-        carTransforms = new Transform[6];
+        // Sized by Globals.m_iTotalCars; one more non-null player would overflow this array.
+        carTransforms = new Transform[Globals.m_iTotalCars];
         //Initializing the car transforms ...
         int k = 0;
         for(int i = 0; i < allPlayers.Length; i++) {
@@ -402,9 +402,9 @@ public class GameInfo : MonoBehaviour {
                         ResetNitroObjects();
                         if (m_cGlobalStatsManager)
                         {
-                            // Stat 0 stores the just-finished lap time; CurrentLap was already
-                            // advanced, hence the minus one.
-                            m_cGlobalStatsManager.UpdateStatValueReplacable(0, p.GetLapTime(p.CurrentLap - 1), 6);
+                            // Stores the just-finished lap; CurrentLap was already advanced, hence
+                            // the minus one.
+                            m_cGlobalStatsManager.UpdateStatValueReplacable((int)EPlayerStatsReplacable.LapTime, p.GetLapTime(p.CurrentLap - 1), 6);
                         }
                     }
                 }
@@ -424,9 +424,9 @@ public class GameInfo : MonoBehaviour {
                         }
                         if (m_cGlobalStatsManager != null)
                         {
-                            // Stat 1 stores total race time, and the finishing position feeds the
+                            // Stores the total race time, and the finishing position feeds the
                             // podium counters.
-                            m_cGlobalStatsManager.UpdateStatValueReplacable(1, p.TotalRaceTime, p.CurrentPosition);
+                            m_cGlobalStatsManager.UpdateStatValueReplacable((int)EPlayerStatsReplacable.RaceTime, p.TotalRaceTime, p.CurrentPosition);
                         }
                         GameObject GlobalGameManager= GameObject.Find("Global Game Manager");
                         if(GlobalGameManager!=null)

@@ -54,9 +54,9 @@ public class GlobalStatsManager : MonoBehaviour {
             }
         }
         
-        // Only stat 1 (race total) with positions 0 to 2 bumps the first, second or third place
+        // Only the race time stat with positions 0 to 2 bumps the first, second or third place
         // counter; the default 6 never counts.
-        if(statIndex == 1 && position < 3) {
+        if(statIndex == (int)EPlayerStatsReplacable.RaceTime && position < 3) {
             switch (position) {
                 case 0 :UpdateIncrementStatValue(0);
                 break;

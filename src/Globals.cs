@@ -33,8 +33,8 @@ public class Globals {
 
     #region --Metrics --
     /// <summary>
-    /// Constants here describe the track and field; GameInfo's fixed arrays of six assume
-    /// m_iTotalCars.
+    /// Constants here describe the track and field: the last intermediate checkpoint's number, and
+    /// the size of GameInfo's car arrays.
     /// </summary>
     public const int m_iTotalCheckpoints = 2;
     public const int m_iTotalCars = 6;

@@ -128,9 +128,9 @@ public class Players : MonoBehaviour
 
     public bool OnLapComplete(float time)
     {
-        // A lap counts only if checkpoint 2 was reached in order; otherwise progress toward the
-        // line is reset.
-        if (iLastCheckpointCollected != 2 || iLapProgress != 2)
+        // A lap counts only if the last checkpoint was reached in order; otherwise progress toward
+        // the line is reset.
+        if (iLastCheckpointCollected != Globals.m_iTotalCheckpoints || iLapProgress != Globals.m_iTotalCheckpoints)
         {
             iLastCheckpointCollected = 0;
             return false;
