@@ -365,7 +365,7 @@ public class GameInfo : MonoBehaviour {
 
 
     /// <param name="checkpointNo"> checkpoint num. Starting point = 0 </param>
-    /// <param name="playerGO">player corss player number in checkpoint list</param>
+    /// <param name="playerGO">the tagged car object whose collider crossed the checkpoint</param>
     public void CheckpointReached(ECheckpointType type, int checkpointNo, GameObject playerGO) {
         // Once the human finishes in the top five, later checkpoint hits are ignored because
         // remaining times are already simulated.

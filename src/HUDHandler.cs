@@ -138,7 +138,7 @@ public class HUDHandler : MonoBehaviour
 
         // The camera is matched by its ToString text, so renaming the main camera object stops the
         // nitro zoom.
-        string s = CurrentCam.ToString();
+        string cameraText = CurrentCam.ToString();
 		
 		// Nitro only applies while the button is held and the meter is above zero; reaching zero
 		// switches it off on the next frame.
@@ -147,7 +147,7 @@ public class HUDHandler : MonoBehaviour
 			NOSFillMeter.fillAmount -= fNosConsumptionRate;
 			m_HumanPlayer.ApplyNos(true);
 							
-			if (s.Contains("Main Camera"))
+			if (cameraText.Contains("Main Camera"))
 			{
 				// Eases the field of view toward 80 by 2% of the gap per frame while boosting.
 				CurrentCam.GetComponent<Camera>().fieldOfView = Mathf.Lerp(CurrentCam.GetComponent<Camera>().fieldOfView, 80, 20 * 0.001f);
